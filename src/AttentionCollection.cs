@@ -101,8 +101,8 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 						// request wins among peers.
 						return -x.TimeStamp.CompareTo(y.TimeStamp);
 					}
-					// Otherwise, rank requests based on priority
-					return x.Priority.CompareTo(y.Priority);
+					// Otherwise, rank requests based on priority, highest first
+					return -x.Priority.CompareTo(y.Priority);
 				});
 			}
 		}
@@ -118,10 +118,8 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 			AttentionRequest index = null;
 
 			// First check the max number of req to be safe
-			if (_collection.Count > MAX_NUMBER_OF_REQUESTS)
+			if (_collection.Count >= MAX_NUMBER_OF_REQUESTS)
 			{
-				// The limit is checked with ">" before adding, so the list can reach eleven
-				// entries before this rejection applies.
 				return AttentionRequestReply.TooManyPendingRequests;
 			}
 
