@@ -179,6 +179,9 @@ namespace DRAVEVIO.Robotics.ProductionScreen
                         // type.
                         retVal = OpMessageBoxReceived.GetInvocationList().Length;
                         break;
+                    case OpListenerTypes.ListView:
+                        retVal = OpListViewReceived.GetInvocationList().Length;
+                        break;
                     case OpListenerTypes.TPWrite:
                         retVal = OpWriteReceived.GetInvocationList().Length;
                         break;
@@ -189,8 +192,7 @@ namespace DRAVEVIO.Robotics.ProductionScreen
                         retVal = OpAbortReceived.GetInvocationList().Length;
                         break;
                     default:
-                        // ListView is not counted here; it falls through to -1 along with any
-                        // other type.
+                        // Any other type gives -1.
                         retVal = -1;
                         break;
                 }
