@@ -40,12 +40,15 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 		void IProdScrAttentionAPI.TearDown()
 		{
 			// First cleanup our threads
-			if (_blinkTimer != null)
+			lock (_attentionKey)
 			{
-				(_blinkTimer as IDisposable).Dispose();
-				// The timer is stopped before the queues are drained so a tick cannot run against
-				// a half-emptied blink queue.
-				_blinkTimer = null;
+				if (_blinkTimer != null)
+				{
+					(_blinkTimer as IDisposable).Dispose();
+					// The timer is stopped before the queues are drained so a tick cannot run against
+					// a half-emptied blink queue.
+					_blinkTimer = null;
+				}
 			}
 			// Loop blink queue until empty
 			AttentionRequest next = _blinkQueue.Next;
@@ -465,7 +468,7 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 				// Start blink if no error or if already blinking
 				if (reply == AttentionRequestReply.Ok)
 					ProductionScreen.Instance.EnableBlink();
-				else
+				else if (reply != AttentionRequestReply.AcceptedInQueue)
 					return AttentionRequestReply.AlreadyInUse;
 
 				// One tick per second counts this down, so a value of 10 keeps the request for
@@ -731,7 +734,9 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 				// A count at or below zero ends this manager's blink request and stops the timer.
 				if (_blinkCtr <= 0)
 				{
-					(_blinkTimer as IDisposable).Dispose();
+					// A tick already queued when TearDown stopped the timer finds no timer left.
+					if (_blinkTimer != null)
+						(_blinkTimer as IDisposable).Dispose();
 					_blinkTimer = null;
 					// Only the request this manager queued in ButtonBlink is removed; other
 					// senders keep the button blinking.

@@ -174,22 +174,20 @@ namespace DRAVEVIO.Robotics.ProductionScreen
                 switch (type)
                 {
                     case OpListenerTypes.MessageBox:
-                        // Throws NullReferenceException when nobody is subscribed; the catch below
-                        // turns that into -1, so -1 means either no listeners or an unsupported
-                        // type.
-                        retVal = OpMessageBoxReceived.GetInvocationList().Length;
+                        // No subscriber counts 0, so -1 only means an unsupported type.
+                        retVal = OpMessageBoxReceived == null ? 0 : OpMessageBoxReceived.GetInvocationList().Length;
                         break;
                     case OpListenerTypes.ListView:
-                        retVal = OpListViewReceived.GetInvocationList().Length;
+                        retVal = OpListViewReceived == null ? 0 : OpListViewReceived.GetInvocationList().Length;
                         break;
                     case OpListenerTypes.TPWrite:
-                        retVal = OpWriteReceived.GetInvocationList().Length;
+                        retVal = OpWriteReceived == null ? 0 : OpWriteReceived.GetInvocationList().Length;
                         break;
                     case OpListenerTypes.TPErase:
-                        retVal = OpEraseReceived.GetInvocationList().Length;
+                        retVal = OpEraseReceived == null ? 0 : OpEraseReceived.GetInvocationList().Length;
                         break;
                     case OpListenerTypes.TPAbort:
-                        retVal = OpAbortReceived.GetInvocationList().Length;
+                        retVal = OpAbortReceived == null ? 0 : OpAbortReceived.GetInvocationList().Length;
                         break;
                     default:
                         // Any other type gives -1.
