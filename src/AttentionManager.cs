@@ -44,7 +44,7 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 			{
 				if (_blinkTimer != null)
 				{
-					(_blinkTimer as IDisposable).Dispose();
+					_blinkTimer.Dispose();
 					// The timer is stopped before the queues are drained so a tick cannot run against
 					// a half-emptied blink queue.
 					_blinkTimer = null;
@@ -285,7 +285,7 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 
 				// The cookie is the widget object itself, so passing it to ReleaseFocus removes
 				// the queued request for that widget.
-				AttentionRequestReply reply = RequestWidgetFocus(widgetInfo.Widget as WidgetForm, priority);
+				AttentionRequestReply reply = RequestWidgetFocus(widgetInfo.Widget, priority);
 
 				// check reply for validity of the cookie
 				if (reply == AttentionRequestReply.Ok || reply == AttentionRequestReply.AcceptedInQueue)
@@ -598,13 +598,13 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 			// Same rules as widget pages, but the upper bound is the screen's current number of
 			// app pages.
 			if (page < 1 || page > ProductionScreen.Instance.NumberOfAppPages)
-				return ActivationRequestReply.Rejected; ;
+				return ActivationRequestReply.Rejected;
 
 			if (_focusQueue.HasRequests)
-				return ActivationRequestReply.Rejected; ;
+				return ActivationRequestReply.Rejected;
 
 			if (!ProductionScreen.Instance.ActivateAppPage(page))
-				return ActivationRequestReply.InternalError; ;
+				return ActivationRequestReply.InternalError;
 
 			return ActivationRequestReply.Ok;
 		}
@@ -736,7 +736,7 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 				{
 					// A tick already queued when TearDown stopped the timer finds no timer left.
 					if (_blinkTimer != null)
-						(_blinkTimer as IDisposable).Dispose();
+						_blinkTimer.Dispose();
 					_blinkTimer = null;
 					// Only the request this manager queued in ButtonBlink is removed; other
 					// senders keep the button blinking.
