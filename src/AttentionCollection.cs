@@ -114,8 +114,8 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 		/// <returns></returns>
 		internal AttentionRequestReply AddRequest(AttentionRequest request)
 		{
-			// index from start null means no index 
-			AttentionRequest index = null;
+			// null means this entity has no request yet
+			AttentionRequest existing = null;
 
 			// First check the max number of req to be safe
 			if (_collection.Count >= MAX_NUMBER_OF_REQUESTS)
@@ -132,16 +132,16 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 			try
 			{
 				// Look for this entity in the list
-				index = _collection.Find(delegate(AttentionRequest x) { return x.Entity == request.Entity; });
+				existing = _collection.Find(delegate(AttentionRequest x) { return x.Entity == request.Entity; });
 				// If in the list, check new priority
-				if (index != null)
+				if (existing != null)
 				{
 					// If the previous request is at the same priority level or higher, return.
-					if (index.Priority >= request.Priority)
+					if (existing.Priority >= request.Priority)
 						return AttentionRequestReply.AlreadyInUse;
 
 					// Else remove old before adding the higher priority one
-					_collection.Remove(index);
+					_collection.Remove(existing);
 				}
 
 				// Add the new entity
@@ -174,10 +174,10 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 			try
 			{
 				// Look for this entity in the list
-				AttentionRequest index = _collection.Find(delegate(AttentionRequest x) { return x.Entity == entity; });
+				AttentionRequest existing = _collection.Find(delegate(AttentionRequest x) { return x.Entity == entity; });
 				// If in the list, remove it
-				if (index != null)
-					_collection.Remove(index);
+				if (existing != null)
+					_collection.Remove(existing);
 				// And if there are, sort the rest
 				if (_collection.Count > 0)
 					SortCollection();

@@ -192,7 +192,7 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 			try
 			{
 				// Find the layout needed for this widget
-				WidgetInfo index = ProductionScreen.Widgets.Find(delegate(WidgetInfo x)
+				WidgetInfo widgetInfo = ProductionScreen.Widgets.Find(delegate(WidgetInfo x)
 				{
 					// Widgets are matched by reference, not by name.
 					if (x.Widget == widget)
@@ -202,7 +202,7 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 				});
 
 				// Check result
-				if (index == null)
+				if (widgetInfo == null)
 					return AttentionRequestReply.ComponentNotFound;
 
 
@@ -227,7 +227,7 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 						ProductionScreen.Instance.StoreCurrentView();
 
 					// Add a request to the logical queue      
-					answer = _focusQueue.AddRequest(new WidgetAttentionRequest(index.Widget, priority));
+					answer = _focusQueue.AddRequest(new WidgetAttentionRequest(widgetInfo.Widget, priority));
 				}
 
 				// evaluate next request
@@ -326,7 +326,7 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 			try
 			{
 				// Find the button for this app
-				AppButton index = ProductionScreen.Apps.Find(delegate(AppButton x)
+				AppButton btn = ProductionScreen.Apps.Find(delegate(AppButton x)
 				{
 					// Apps are matched by control reference; the button's application name is then
 					// stored for the later lookup.
@@ -337,11 +337,11 @@ namespace DRAVEVIO.Robotics.ProductionScreen
 				});
 
 				// Check result
-				if (index == null)
+				if (btn == null)
 					return AttentionRequestReply.AppNotFound;
 
 				// Do the rest in a common, safe method 
-				return RequestAppFocusInt(index, priority, startApp, index.AppInfo.ApplicationName, viewApp);
+				return RequestAppFocusInt(btn, priority, startApp, btn.AppInfo.ApplicationName, viewApp);
 			}
 			catch (Exception e)
 			{
